@@ -120,13 +120,13 @@ namespace WP7_Metronome
 
         private void updateLoopingSelectorMockup()
         {
-            // The "minus" labels show GetNext and the "plus" labels show GetPrevious, so the
+            // The "minus" labels show GetPrevious and the "plus" labels show GetNext, so the
             // numbers wrap through 240 and 20 just as the dial does.
             object rel = (int)Math.Round(tempo);
-            mockminus1.Text = String.Format("{0}", bpmSelector.DataSource.GetNext(rel));
-            mockminus2.Text = String.Format("{0}", bpmSelector.DataSource.GetNext(bpmSelector.DataSource.GetNext(rel)));
-            mockplus1.Text = String.Format("{0}", bpmSelector.DataSource.GetPrevious(rel));
-            mockplus2.Text = String.Format("{0}", bpmSelector.DataSource.GetPrevious(bpmSelector.DataSource.GetPrevious(rel)));
+            mockminus1.Text = String.Format("{0}", bpmSelector.DataSource.GetPrevious(rel));
+            mockminus2.Text = String.Format("{0}", bpmSelector.DataSource.GetPrevious(bpmSelector.DataSource.GetPrevious(rel)));
+            mockplus1.Text = String.Format("{0}", bpmSelector.DataSource.GetNext(rel));
+            mockplus2.Text = String.Format("{0}", bpmSelector.DataSource.GetNext(bpmSelector.DataSource.GetNext(rel)));
         }
 
         #region local model management / playback
@@ -356,8 +356,9 @@ namespace WP7_Metronome
             if (!isInitialized) { return; }
 
             // Skips the first selection, which removes nothing, so loading the picker does not
-            // start playback.
-            if (e.RemovedItems.Count == 0)
+            // start playback, and the move that updateTempo makes to the range of the tempo, so
+            // only a preset that the user picks sets its midpoint.
+            if (e.RemovedItems.Count == 0 || isUpdating)
             {
                 return;
             }

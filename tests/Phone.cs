@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.IO.IsolatedStorage;
+using System.Linq;
 using System.Threading;
 using PhoneHost;
 using Xunit;
@@ -54,6 +55,8 @@ namespace Tests
             using Process host = Process.Start(start);
             host.ErrorDataReceived += (sender, e) => { };
             host.BeginErrorReadLine();
+            host.StandardInput.WriteLine("show");
+            string output = host.StandardOutput.ReadLine() + "\n";
             foreach (string command in commands)
             {
                 if (command.StartsWith("wait "))
@@ -66,9 +69,41 @@ namespace Tests
                 }
             }
             host.StandardInput.Close();
-            string output = host.StandardOutput.ReadToEnd();
+            output += host.StandardOutput.ReadToEnd();
             host.WaitForExit();
             return output;
+        }
+
+        /// <summary>
+        /// Runs the host with OpenAL's wave driver; the onsets of the recording, each with the zero
+        /// crossings of its first 100 ms.
+        /// </summary>
+        protected static List<(double Ms, int Crossings)> Record(params string[] commands)
+        {
+            string wave = Path.Combine(Path.GetTempPath(), "metronome-" + Guid.NewGuid() + ".wav"), config = wave + ".conf";
+            File.WriteAllText(config, "[wave]\nfile=" + wave + "\n");
+            Host(new Dictionary<string, string> { ["ALSOFT_DRIVERS"] = "wave", ["ALSOFT_CONF"] = config }, commands);
+            byte[] recording = File.ReadAllBytes(wave);
+            File.Delete(wave);
+            File.Delete(config);
+
+            int channels = BitConverter.ToInt16(recording, 22), rate = BitConverter.ToInt32(recording, 24);
+            int data = recording.AsSpan().IndexOf("data"u8) + 8, frames = (recording.Length - data) / (4 * channels);
+            float Sample(int frame) => BitConverter.ToSingle(recording, data + 4 * channels * frame);
+            var clicks = new List<(double, int)>();
+            for (int frame = 0, last = -rate; frame < frames; frame++)
+            {
+                if (Math.Abs(Sample(frame)) > 0.05)
+                {
+                    if (frame - last > rate / 10)
+                    {
+                        clicks.Add((frame * 1000.0 / rate, Enumerable.Range(frame + 1, Math.Min(rate / 10, frames - frame - 1))
+                            .Count(f => Sample(f) >= 0 != Sample(f - 1) >= 0)));
+                    }
+                    last = frame;
+                }
+            }
+            return clicks;
         }
     }
 }

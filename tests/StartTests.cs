@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Shapes;
@@ -27,45 +25,13 @@ namespace Tests
         [Fact]
         public void RecordingHoldsAClickEveryBeatWithTheAccentOnBeatOne()
         {
-            string wave = Path.Combine(Path.GetTempPath(), "metronome-" + Guid.NewGuid() + ".wav");
-            string config = wave + ".conf";
-            File.WriteAllText(config, "[wave]\nfile=" + wave + "\n");
-            Host(new Dictionary<string, string> { ["ALSOFT_DRIVERS"] = "wave", ["ALSOFT_CONF"] = config },
-                "click appbarStartButton", "wait 2300", "click appbarStartButton");
-
-            var clicks = Clicks(File.ReadAllBytes(wave));
-            File.Delete(wave);
-            File.Delete(config);
+            var clicks = Record("click appbarStartButton", "wait 2300", "click appbarStartButton");
             Assert.True(clicks.Count >= 5, clicks.Count + " clicks");
             for (int i = 1; i < clicks.Count; i++)
             {
                 Assert.InRange(clicks[i].Ms - clicks[i - 1].Ms, 490, 510);
             }
             Assert.True(clicks[1].Crossings < clicks[0].Crossings && clicks[4].Crossings > clicks[3].Crossings);
-        }
-
-        /// <summary>
-        /// The onsets in OpenAL's float recording, each with the zero crossings of its first 100 ms.
-        /// </summary>
-        static List<(double Ms, int Crossings)> Clicks(byte[] wave)
-        {
-            int channels = BitConverter.ToInt16(wave, 22), rate = BitConverter.ToInt32(wave, 24);
-            int data = wave.AsSpan().IndexOf("data"u8) + 8, frames = (wave.Length - data) / (4 * channels);
-            float Sample(int frame) => BitConverter.ToSingle(wave, data + 4 * channels * frame);
-            var clicks = new List<(double, int)>();
-            for (int frame = 0, last = -rate; frame < frames; frame++)
-            {
-                if (Math.Abs(Sample(frame)) > 0.05)
-                {
-                    if (frame - last > rate / 10)
-                    {
-                        clicks.Add((frame * 1000.0 / rate, Enumerable.Range(frame + 1, Math.Min(rate / 10, frames - frame - 1))
-                            .Count(f => Sample(f) >= 0 != Sample(f - 1) >= 0)));
-                    }
-                    last = frame;
-                }
-            }
-            return clicks;
         }
 
         [Fact]
