@@ -252,9 +252,7 @@ namespace WP7_Metronome
 
                 BlinkAnimation.KeyFrames.Add(ckfHigh);
                 BlinkAnimation.KeyFrames.Add(ckfLow);
-                // The beat number frames are added only when first-beat highlighting is on, so
-                // beat numbering follows that setting rather than ShowBeatNo.
-                if (settings.Highlight1stSetting)
+                if (settings.ShowBeatNoSetting)
                 {
                     BeatAnimation.KeyFrames.Add(okfText);
                 }
