@@ -60,14 +60,13 @@ namespace PhoneHost
                     Show();
                     return true;
                 case "click":
-                    object button = Elements(Page).Concat(Page.ApplicationBar?.Buttons ?? Enumerable.Empty<object>()).FirstOrDefault(e =>
-                        (e is Button b && (e == element || b.Content as string == argument))
-                        || (e is ApplicationBarIconButton a && (e == element || a.Text == argument)));
-                    if (button is Button pressed)
+                    Button pressed = Elements(Page).OfType<Button>().FirstOrDefault(b => b == element || b.Content as string == argument);
+                    ApplicationBarIconButton barButton = Page.ApplicationBar?.Buttons.FirstOrDefault(b => b == element || b.Text == argument);
+                    if (pressed != null)
                     {
                         pressed.RaiseClick();
                     }
-                    else if (button is ApplicationBarIconButton barButton)
+                    else if (barButton != null)
                     {
                         barButton.RaiseClick();
                     }

@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Navigation;
 using System.Xml.Linq;
-using Microsoft.Phone.Controls.Primitives;
 using Microsoft.Phone.Shell;
 
 namespace Microsoft.Phone.Controls
