@@ -94,12 +94,13 @@ namespace PhoneHost
                 case "spin" when element is LoopingSelector selector:
                     ILoopingSelectorDataSource source = selector.DataSource;
                     object value = source.SelectedItem;
+                    string wanted = args.ElementAtOrDefault(1);
                     do
                     {
                         value = source.GetNext(value);
                     }
-                    while (value.ToString() != args.ElementAtOrDefault(1) && !Equals(value, source.SelectedItem));
-                    if (value.ToString() != args.ElementAtOrDefault(1))
+                    while (value.ToString() != wanted && !Equals(value, source.SelectedItem));
+                    if (value.ToString() != wanted)
                     {
                         return Unknown("no value " + argument);
                     }
