@@ -30,6 +30,7 @@ namespace WP7_Metronome
 
         private AppSettings settings = new AppSettings();
 
+        private SoundEffect ticeffect;
         private SoundEffectInstance ticsound;
         private float volume = 1.0f;
         private bool isInitialized = false;
@@ -37,7 +38,7 @@ namespace WP7_Metronome
         private bool isUpdating = false;
 
         public Dictionary<String, byte[]> SoundTable = new Dictionary<String, byte[]>();
-        private byte[] silencebuffer = new byte[500000];
+        private byte[] silencebuffer = new byte[4 * 2646000 / mintempo];
 
         private Stack<DateTime> tapmemory = new Stack<DateTime>();
 
@@ -156,8 +157,8 @@ namespace WP7_Metronome
             tempoPresetPicker.SelectedIndex = findTempo(tempo);
             settings.BpmSetting = tempo;
 
-            // The old instance must stop before a new buffer is built; it is disposed only after
-            // the replacement SoundEffect has been created.
+            // The old instance must stop before a new buffer is built; it and its SoundEffect are
+            // disposed only after the replacement SoundEffect has been created.
             stopTic();
 
             byte[] h = SoundTable[settings.SoundSetting + " hi"];
@@ -181,9 +182,8 @@ namespace WP7_Metronome
             pos += len;
             if (len < tiklen)
             {
-                // Pads the click with zeros up to the beat length. The 500000-byte silence buffer
-                // covers a beat of up to 125000 frames, about 21 BPM, so a click shorter than that
-                // still fits at 20 BPM.
+                // Pads the click with zeros up to the beat length. The silence buffer holds a whole
+                // beat at 20 BPM, so even an empty click fits.
                 Buffer.BlockCopy(silencebuffer, 0, buffer, pos, tiklen - len);
                 pos += tiklen - len;
             }
@@ -209,7 +209,9 @@ namespace WP7_Metronome
             if (ticsound!=null) 
             {
                 ticsound.Dispose();
+                ticeffect.Dispose();
             }
+            ticeffect = se;
             ticsound = se.CreateInstance();
             ticsound.IsLooped = true;
             ticsound.Volume = volume;
@@ -479,8 +481,8 @@ namespace WP7_Metronome
         private byte[] readTicAudio(string resourceName)
         {
             
-            Stream stream = TitleContainer.OpenStream(resourceName);
-            BinaryReader rdr = new BinaryReader(stream);
+            using Stream stream = TitleContainer.OpenStream(resourceName);
+            using BinaryReader rdr = new BinaryReader(stream);
 
             int riffString = rdr.ReadInt32();
             int riffLength = rdr.ReadInt32();
