@@ -27,7 +27,7 @@ namespace WP7_Metronome
                 isolatedStore = IsolatedStorageSettings.ApplicationSettings;
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
             }
         }
@@ -160,9 +160,7 @@ namespace WP7_Metronome
         {
             get
             {
-                // Passes a literal true instead of the constant, so changing Highlight1stDefault
-                // alone does not change what a missing key reads as.
-                return GetValueOrDefault<bool>(Highlight1stKeyName, true);
+                return GetValueOrDefault<bool>(Highlight1stKeyName, Highlight1stDefault);
             }
             set
             {
@@ -187,9 +185,7 @@ namespace WP7_Metronome
         {
             get
             {
-                // Same as above: the literal true here must be kept in step with ShowBeatNoDefault
-                // by hand.
-                return GetValueOrDefault<bool>(ShowBeatNoKeyName, true);
+                return GetValueOrDefault<bool>(ShowBeatNoKeyName, ShowBeatNoDefault);
             }
             set
             {
