@@ -67,16 +67,16 @@ namespace WP7_Metronome
             SoundTable.Add("Blimp hi", readTicAudio("Resources\\s9_hi.wav"));
 
             // populate the tempo preset picker
-            tempoPresets.Add(new TempoPresetItem("Grave (<40)",(ushort)mintempo, (ushort)40));
-            tempoPresets.Add(new TempoPresetItem("Largo (40-60)",(ushort)40, (ushort)60));
-            tempoPresets.Add(new TempoPresetItem("Larghetto (60-66)",(ushort)60, (ushort)66));
-            tempoPresets.Add(new TempoPresetItem("Adagio (67-76)",(ushort)66, (ushort)76));
-            tempoPresets.Add(new TempoPresetItem("Andante (76-108)",(ushort)76, (ushort)108));
-            tempoPresets.Add(new TempoPresetItem("Moderato (108-120)",(ushort)108, (ushort)120));
-            tempoPresets.Add(new TempoPresetItem("Allegro (120-140)",(ushort)120, (ushort)140));
-            tempoPresets.Add(new TempoPresetItem("Vivace (140-168)",(ushort)140, (ushort)168));
-            tempoPresets.Add(new TempoPresetItem("Presto (168-200)",(ushort)168, (ushort)200));
-            tempoPresets.Add(new TempoPresetItem("Prestissimo (>200)",(ushort)200, (ushort)maxtempo));
+            tempoPresets.Add(new TempoPresetItem("Grave (<40)",mintempo, 40));
+            tempoPresets.Add(new TempoPresetItem("Largo (40-60)",40, 60));
+            tempoPresets.Add(new TempoPresetItem("Larghetto (60-66)",60, 66));
+            tempoPresets.Add(new TempoPresetItem("Adagio (67-76)",66, 76));
+            tempoPresets.Add(new TempoPresetItem("Andante (76-108)",76, 108));
+            tempoPresets.Add(new TempoPresetItem("Moderato (108-120)",108, 120));
+            tempoPresets.Add(new TempoPresetItem("Allegro (120-140)",120, 140));
+            tempoPresets.Add(new TempoPresetItem("Vivace (140-168)",140, 168));
+            tempoPresets.Add(new TempoPresetItem("Presto (168-200)",168, 200));
+            tempoPresets.Add(new TempoPresetItem("Prestissimo (>200)",200, maxtempo));
 
             tempoPresetPicker.ItemsSource = tempoPresets;
             tempoPresetPicker.SelectedIndex = findTempo(tempo);
@@ -202,10 +202,7 @@ namespace WP7_Metronome
             }
 
 
-            AudioChannels ac = new AudioChannels();
-            ac = AudioChannels.Stereo;
-
-            SoundEffect se = new SoundEffect(buffer, audioSampleRate, ac);
+            SoundEffect se = new SoundEffect(buffer, audioSampleRate, AudioChannels.Stereo);
             if (ticsound!=null) 
             {
                 ticsound.Dispose();
@@ -489,7 +486,7 @@ namespace WP7_Metronome
             int riffTag = rdr.ReadInt32();
             int fmtString = rdr.ReadInt32();
             int fmtLength = rdr.ReadInt32();
-            short fmtAusio = rdr.ReadInt16();
+            short fmtAudioFormat = rdr.ReadInt16();
 
             int channels = rdr.ReadInt16();
             // The loader accepts only 16-bit stereo 44.1 kHz files, because updateTempo's byte
